@@ -86,8 +86,9 @@ public class GarageTests : Play {
 		Do ("OnBtnNext");
 		Do ("PlayerBuyCar");
 		Assert.Equal ("4000", Text ("moneyTxt"));
-		Assert.Equal (Color.red, Object.FindObjectOfType<GarageController> ().GetComponent<GarageGUIController> ().moneyTxt.color);
+		UnityEngine.UI.Text money = Object.FindObjectOfType<GarageGUIController> ().moneyTxt;
+		Assert.Equal (Color.red, money.color);
 		Do ("wait 1.1");
-		Assert.NotEqual (Color.red, Object.FindObjectOfType<GarageController> ().GetComponent<GarageGUIController> ().moneyTxt.color);
+		Assert.NotEqual (Color.red, money.color);
 	}
 }
