@@ -12,13 +12,24 @@ public static class Program {
 	public const float Frame = 1f / 60;
 
 	public static void Main (string[] args) {
-		Build (args.Length > 0 ? Enum.Parse<Market> (args [0]) : Market.GooglePlay);
+		Start (args.Length > 0 ? Enum.Parse<Market> (args [0]) : Market.GooglePlay);
+		PrintScreen ();
+		for (string line; (line = Console.ReadLine ()) != null; ) {
+			Do (line);
+			PrintScreen ();
+		}
+	}
+
+	// The game starts with Init, whose AdsManager loads the menu on the next frame.
+	public static void Start (Market market) {
+		Build (market);
 		SceneManager.LoadScene (Constants.INIT_SCENE);
 		PlayerLoop.Run (Frame);
-		for (string line = "wait 0"; line != null; line = Console.ReadLine ()) {
-			Do (line);
-			Console.WriteLine ("[" + SceneManager.GetActiveScene ().name + "] " + string.Join (", ", PlayerLoop.Active ().Select (Show)));
-		}
+		PlayerLoop.Run (Frame);
+	}
+
+	static void PrintScreen () {
+		Console.WriteLine ("[" + SceneManager.GetActiveScene ().name + "] " + string.Join (", ", PlayerLoop.Active ().Select (Show)));
 	}
 
 	// One typed line, then a frame.

@@ -17,10 +17,7 @@ public abstract class Play {
 	}
 
 	protected static void Start (Market market = Market.GooglePlay, string scene = null) {
-		Program.Build (market);
-		UnityEngine.SceneManagement.SceneManager.LoadScene (Constants.INIT_SCENE);
-		Frame ();
-		Frame ();
+		Program.Start (market);
 		if (scene != null) Do ("load " + scene);
 	}
 
