@@ -42,6 +42,10 @@ public class RaceTests : Play {
 		Do ("drive 20 30");
 		Do ("wait 1");
 		Assert.InRange (drift.trackDriftScore, 550f, 650f);
+		float drifted = drift.trackDriftScore;
+		Do ("drive 20 180");
+		Do ("wait 1");
+		Assert.Equal (drifted, drift.trackDriftScore);
 		int earned = (int) Mathf.Floor (drift.trackDriftScore * 0.5f);
 		Do ("finish");
 		Assert.True (Shown ("pnlFinish"));
@@ -62,6 +66,9 @@ public class RaceTests : Play {
 			opened [track] = PlayerPrefs.GetInt ("OpenSeason", 0);
 		}
 		Assert.Equal (new [] { 0, 0, 1, 1, 1, 2 }, opened);
+		PlayerPrefs.SetInt ("CurTrack", 0);
+		game.Finish ();
+		Assert.Equal (2, PlayerPrefs.GetInt ("OpenSeason", 0));
 	}
 
 	[Fact]

@@ -65,7 +65,7 @@ public class GameController : MonoBehaviour {
 					finish++;
 				}
 			}
-			if (finish == 3) {
+			if (finish == 3 && PlayerPrefs.GetInt ("OpenSeason", 0) < 1) {
 				PlayerPrefs.SetInt ("OpenSeason", 1);
 			}
 		}
